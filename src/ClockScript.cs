@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class ClockScript : MonoBehaviour
+{
+	public bool clockMoving;		//Whether the hand is turning
+	public bool clockMoved;			//Set when the hand has finished a move
+	public bool isFinished;			//Whether the hand has reached 18.00, the end of the day
+
+	Vector3 startRotation;			//Rotation where the scene placed the clock (hand at 06.00)
+	int hour = 6;					//Hour the hand points at, 6 to 18
+	float angle;					//Current turn of the hand from 06.00
+
+	void Awake()
+	{
+		startRotation = transform.rotation.eulerAngles;
+	}
+
+	void Update()
+	{
+		if (clockMoving)
+		{
+			float targetAngle = (hour - 6) * 30;	//30 degrees an hour
+			angle = Mathf.MoveTowards(angle, targetAngle, 240 * Time.deltaTime);	//Turn at a steady speed
+			transform.rotation = Quaternion.Euler(startRotation + Vector3.up * angle);
+			clockMoving = angle != targetAngle;
+			clockMoved = !clockMoving;
+		}
+	}
+
+	public void ChangeClockPosition(int step)	//Moves the hand step hours back (-1: one hour forward)
+	{
+		hour -= step;
+		isFinished = hour >= 18;
+		clockMoving = true;
+	}
+
+	public int GetCurrentTime()		//The hour the hand points at
+	{
+		return hour;
+	}
+
+	public void StartGame()			//Returns the hand to 06.00
+	{
+		hour = 6;
+		isFinished = false;
+		clockMoving = true;
+	}
+
+	public void Preset()
+	{
+		StartGame();
+	}
+}
