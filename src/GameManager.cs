@@ -630,11 +630,11 @@ public class GameManager : MonoBehaviour
 		{
 			//Accelerate/Decelerate rotation
 			t += Time.deltaTime;
-			// Speed is scaled by the remaining time each frame, so the spin only slows. For
+			// The initial speed is scaled by the time left, so the spin only slows. For
 			// example, 1500 at t = 0.5 becomes 750.
-			speed *= (duration - t);
+			float spin = speed * Mathf.Max(0, duration - t);
 
-			obj.transform.Rotate(Vector3.up * speed * Time.deltaTime);
+			obj.transform.Rotate(Vector3.up * spin * Time.deltaTime);
 			yield return null;
 		}
 	}

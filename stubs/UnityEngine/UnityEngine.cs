@@ -217,6 +217,7 @@ namespace UnityEngine
 		public const float PI = (float)System.Math.PI;
 
 		public static float Sin(float f) { return (float)System.Math.Sin(f); }
+		public static float Max(float a, float b) { return System.Math.Max(a, b); }
 		public static float Repeat(float t, float length) { return t - (float)System.Math.Floor(t / length) * length; }
 		public static float MoveTowards(float current, float target, float maxDelta) { return System.Math.Abs(target - current) <= maxDelta ? target : current + System.Math.Sign(target - current) * maxDelta; }
 	}
