@@ -341,6 +341,7 @@ public class GameManager : MonoBehaviour
 			case 5:
 				bellSound.Play();
 				sunControl.ChangeSunPosition(-1);	//Move the sun forward
+				clockControl.ChangeClockPosition(-1);	//Move the clock forward
 
 				//Play rooster/owl sounds
 				if (clockControl.GetCurrentTime() == 6)	//Clock has just moved to 06.00, play rooster sound
@@ -351,8 +352,6 @@ public class GameManager : MonoBehaviour
 				{
 					owlSound.Play();
 				}
-
-				clockControl.ChangeClockPosition(-1);	//Move the clock forward
 
 				break;
 			case 4:	//Light up all buses that can move

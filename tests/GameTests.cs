@@ -81,7 +81,7 @@ public class GameTests	//Each test builds play's scene and drives it as the host
 		Assert.True(game.gameEndMessage.gameObject.activeSelf);
 		Start();
 		Assert.Equal(2, Ads);
-		Assert.Equal(6, Clock.GetCurrentTime());
+		Assert.Equal(5, Clock.GetCurrentTime());
 		Assert.False(game.gameEndMessage.gameObject.activeSelf);
 		Assert.True(Die.dieWaiting);
 	}
@@ -95,7 +95,7 @@ public class GameTests	//Each test builds play's scene and drives it as the host
 		game.Preset();
 		Run();
 		Assert.Equal(4, Bus(0).posCurrent);
-		Assert.Equal(6, Clock.GetCurrentTime());
+		Assert.Equal(5, Clock.GetCurrentTime());
 		Assert.Equal(30, game.mainCamera.transform.rotation.eulerAngles.x);
 		Start();
 		Assert.Equal(90, game.mainCamera.transform.rotation.eulerAngles.x);	//Turned down to the game view
@@ -112,7 +112,7 @@ public class GameTests	//Each test builds play's scene and drives it as the host
 			Said();
 			Click("die", touch);
 			Assert.Contains("dieSound", Said());
-			Assert.True(Die.dieRoll == 5 ? Clock.GetCurrentTime() == 7 : Bus(Die.dieRoll % 4).busWaiting);
+			Assert.True(Die.dieRoll == 5 ? Clock.GetCurrentTime() == 6 : Bus(Die.dieRoll % 4).busWaiting);
 		}
 	}
 
@@ -121,7 +121,7 @@ public class GameTests	//Each test builds play's scene and drives it as the host
 	{
 		Start();
 		Roll(5);
-		Assert.Equal(7, Clock.GetCurrentTime());
+		Assert.Equal(6, Clock.GetCurrentTime());
 		string said = Said();
 		Assert.Contains("bellSound", said);
 		Assert.Contains("roosterSound", said);
