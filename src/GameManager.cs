@@ -559,9 +559,7 @@ public class GameManager : MonoBehaviour
 
 	public bool IsLost()					//Check whether the game has been lost
 	{
-		bool lost = clockControl.isFinished;
-
-		return lost;
+		return clockControl.isFinished;
 	}
 
 	void Teleport(GameObject obj)	//Make the specified object teleport a short random distance
